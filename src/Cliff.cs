@@ -25,6 +25,6 @@ public class Cliff
 
 	public static void SortByHeight()
 	{
-		
+		cliffs.Sort((a, b) => a.height.CompareTo(b.height));
 	}
 }

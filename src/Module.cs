@@ -18,4 +18,8 @@ public class Module {
 	public static Module empty = new Module(1, 1, "empty");
 	
 	public static Module blank = new Module(1, 1, "blank");
+
+	public static Module door = new Module(1, 1, "door");
+
+	public static Module window = new Module(1, 1, "window");
 }
