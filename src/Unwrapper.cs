@@ -13,7 +13,7 @@ public class Unwrapper {
 		Dictionary<(float, float, float), List<int>> at = new Dictionary<(float, float, float), List<int>>();
 		for (int i = 0; i < tris.Length; i++) {
 			Vector3 v = ver[tris[i]];
-			if (i % 3 == 0) faces[i / 3] = Vector3.Cross(ver[tris[i + 1]] - v, ver[tris[i + 2]] - v).normalized;
+			if (i % 3 == 0) faces[i / 3] = Face(ver, tris, i);
 			if (!at.TryGetValue((v.x, v.y, v.z), out List<int> list)) at[(v.x, v.y, v.z)] = list = new List<int>();
 			list.Add(i / 3);
 		}
@@ -39,7 +39,7 @@ public class Unwrapper {
 		int[] tris = mesh.triangles;
 		Vector2[] uv = new Vector2[ver.Length];
 		for (int i = 0; i < tris.Length; i += 3) {
-			Vector3 n = Vector3.Cross(ver[tris[i + 1]] - ver[tris[i]], ver[tris[i + 2]] - ver[tris[i]]);
+			Vector3 n = Face(ver, tris, i);
 			float ax = Mathf.Abs(n.x), ay = Mathf.Abs(n.y), az = Mathf.Abs(n.z);
 			for (int k = i; k < i + 3; k++) {
 				Vector3 v = ver[tris[k]];
@@ -49,5 +49,10 @@ public class Unwrapper {
 			}
 		}
 		mesh.uv = uv;
+	}
+
+	// The normal of the triangle whose corners start at tris[i].
+	static Vector3 Face(Vector3[] ver, int[] tris, int i) {
+		return Vector3.Cross(ver[tris[i + 1]] - ver[tris[i]], ver[tris[i + 2]] - ver[tris[i]]).normalized;
 	}
 }
