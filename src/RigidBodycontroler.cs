@@ -38,9 +38,9 @@ public class RigidBodycontroler : MonoBehaviour
 		velocityChange.y = 0;
 		rigidbody.AddForce(velocityChange, ForceMode.VelocityChange);
 
-		if (Input.GetButton("Jump"))
+		if (grounded && canJump && Input.GetButton("Jump"))
 		{
-			// While Jump is held, vertical speed is set anew every fixed step.
+			// A jump starts only from the ground, with the speed that reaches jumpHeight.
 			rigidbody.velocity = new Vector3(velocity.x, CalculateJumpVerticalSpeed(), velocity.z);
 		}
 
@@ -57,7 +57,7 @@ public class RigidBodycontroler : MonoBehaviour
 
 	float CalculateJumpVerticalSpeed()
 	{
-		// With jumpHeight 2 and gravity 10, this gives sqrt(20), about 4.47.
-		return Mathf.Sqrt(jumpHeight * gravity);
+		// From v * v = 2 * g * h: with jumpHeight 2 and gravity 10, this gives sqrt(40), about 6.32.
+		return Mathf.Sqrt(2 * jumpHeight * gravity);
 	}
 }

@@ -110,7 +110,17 @@ public class WorldTests
 		body = Player(0);
 		Input.buttons.Add("Jump");
 		MonoBehaviour.RunFrames(1);
-		Assert.Equal(Mathf.Sqrt(2 * 10) - 0.2f, body.velocity.y, 4);
+		Assert.Equal(-0.2f, body.velocity.y, 4);
+		body.SendMessage("OnCollisionStay");
+		MonoBehaviour.RunFrames(2);
+		Assert.Equal(Mathf.Sqrt(2 * 2 * 10) - 0.4f, body.velocity.y, 4);
+
+		body = Player(0);
+		body.GetComponent<RigidBodycontroler>().canJump = false;
+		Input.buttons.Add("Jump");
+		body.SendMessage("OnCollisionStay");
+		MonoBehaviour.RunFrames(1);
+		Assert.Equal(-0.2f, body.velocity.y, 4);
 	}
 
 	[Fact]

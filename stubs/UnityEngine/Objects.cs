@@ -78,6 +78,10 @@ namespace UnityEngine {
 		public T GetComponent<T>() where T : Component { return gameObject.GetComponent<T>(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
 		internal Component Copy() { return (Component)MemberwiseClone(); }
+		// The host sends a contact's messages, such as OnCollisionStay, this way.
+		public void SendMessage(string method) {
+			foreach (MonoBehaviour b in gameObject.components.OfType<MonoBehaviour>()) b.Call(method);
+		}
 	}
 
 	// Parents are never turned or scaled here, so a world position is the parent's plus the local offset.
