@@ -198,12 +198,12 @@ public class MeshMod : MonoBehaviour
 			if (obj.name.Contains("roof"))
 			{
 				obj.GetComponent<MeshRenderer>().material.color = b.roofcol;
-				Unwrapper.HeyaHeyo(obj.GetComponent<MeshFilter>().mesh, 70);
+				Unwrapper.RecalculateNormals(obj.GetComponent<MeshFilter>().mesh, 70);
 			}
 
 			if (!obj.name.Contains("screen") && !obj.name.Contains("deco"))
 			{
-				Unwrapper.Unwrap2(obj.GetComponent<MeshFilter>());
+				Unwrapper.Unwrap(obj.GetComponent<MeshFilter>());
 			}
 		}
 	}
@@ -271,7 +271,7 @@ public class MeshMod : MonoBehaviour
 		mesh.uv = tiles;
 		mesh.vertices = ver;
 
-		Unwrapper.HeyaHeyo(mesh, 70);
+		Unwrapper.RecalculateNormals(mesh, 70);
 		mesh.RecalculateBounds();
 	}
 }

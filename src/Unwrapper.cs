@@ -6,7 +6,7 @@ public class Unwrapper {
 	/// Smooths each vertex over the triangles at its position that bend less than angle degrees
 	/// from its own; sharper edges stay hard.
 	/// </summary>
-	public static void HeyaHeyo(Mesh mesh, float angle) {
+	public static void RecalculateNormals(Mesh mesh, float angle) {
 		Vector3[] ver = mesh.vertices;
 		int[] tris = mesh.triangles;
 		Vector3[] faces = new Vector3[tris.Length / 3];
@@ -33,7 +33,7 @@ public class Unwrapper {
 	/// <summary>
 	/// World-aligned UVs, projected along each triangle's main axis.
 	/// </summary>
-	public static void Unwrap2(MeshFilter mf) {
+	public static void Unwrap(MeshFilter mf) {
 		Mesh mesh = mf.mesh;
 		Vector3[] ver = mesh.vertices;
 		int[] tris = mesh.triangles;

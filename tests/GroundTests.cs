@@ -42,12 +42,12 @@ public class GroundTests
 		Vector3 deep = Vector3.forward;
 		mesh.vertices = new[] { new Vector3(-1, 0, 0), new Vector3(), deep + new Vector3(-1, 0, 0), deep, new Vector3(), far, deep, deep + far };
 		mesh.triangles = new[] { 0, 2, 1, 2, 3, 1, 4, 6, 5, 6, 7, 5 };
-		Unwrapper.HeyaHeyo(mesh, 70);
+		Unwrapper.RecalculateNormals(mesh, 70);
 		return mesh;
 	}
 
 	[Fact]
-	public void HeyaHeyoSmoothsShallowFoldsAndKeepsSharpEdgesHard()
+	public void RecalculateNormalsSmoothsShallowFoldsAndKeepsSharpEdgesHard()
 	{
 		Vector3[] shallow = Fold(new Vector3(1, 0.3f, 0)).normals;
 		Assert.True(Vector3.Angle(shallow[1], shallow[4]) < 0.01f);
@@ -60,13 +60,13 @@ public class GroundTests
 	}
 
 	[Fact]
-	public void Unwrap2ProjectsAlongEachTrianglesMainAxis()
+	public void UnwrapProjectsAlongEachTrianglesMainAxis()
 	{
 		MeshFilter mf = new GameObject("parts").AddComponent<MeshFilter>();
 		mf.mesh = new Mesh();
 		mf.mesh.vertices = new[] { new Vector3(1, 2, 3), new Vector3(2, 2, 3), new Vector3(1, 2, 4), new Vector3(5, 0, 6), new Vector3(5, 1, 6), new Vector3(5, 0, 7) };
 		mf.mesh.triangles = new[] { 0, 2, 1, 3, 5, 4 };
-		Unwrapper.Unwrap2(mf);
+		Unwrapper.Unwrap(mf);
 
 		Vector2[] uv = mf.mesh.uv;
 		Assert.Equal(new[] { 1f, 3f, 2f, 3f, 1f, 4f, 6f, 0f, 6f, 1f, 7f, 0f }, uv.SelectMany(u => new[] { u.x, u.y }));
