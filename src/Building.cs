@@ -59,22 +59,21 @@ public class Building {
 
 			ArrayList cubes = new ArrayList();
 
-			List<List<Cube>> charled = new List<List<Cube>>();
-			// Ends as the greatest surface z, never below 0; a surface lies on one layer, so lc[0]
-			// stands for all of it.
-			int leastHeight = 0;
+			List<List<Cube>> topSurfaces = new List<List<Cube>>();
+			// Never below 0; a surface lies on one layer, so lc[0] stands for all of it.
+			int greatestHeight = 0;
 			foreach(List<Cube> lc in surfaces) {
-				if(lc[0].z > leastHeight) {
-				leastHeight = lc[0].z;
+				if(lc[0].z > greatestHeight) {
+				greatestHeight = lc[0].z;
 				}
 			}
 			foreach(List<Cube> lc in surfaces) {
-				if(lc[0].z == leastHeight) {
-					charled.Add(lc);
+				if(lc[0].z == greatestHeight) {
+					topSurfaces.Add(lc);
 				}
 			}
 
-			foreach(List<Cube> lc in charled) {
+			foreach(List<Cube> lc in topSurfaces) {
 				foreach(Cube c in lc) {
 					cubes.Add(c);
 				}
@@ -91,7 +90,7 @@ public class Building {
 	private void GenerateRects() {
 		bRects = new BRect[7];
 
-		for (int i = 0; i < 7; i++) {
+		for (int i = 0; i < bRects.Length; i++) {
 			Vector2Int whl = new Vector2Int(Random.Range(2,5), Random.Range(2,5));
 			// Keeps the box inside the plot: w=3 rounds 1.5 to 2, so cx is 2..gx-3.
 			int cx = Random.Range(Mathf.RoundToInt(whl.x/2f), plot.gx - Mathf.RoundToInt(whl.x/2f));
@@ -189,7 +188,7 @@ public class Building {
 	}
 
 	private void SplitSurfaces() {
-		Dictionary<Cube, bool> charled = new Dictionary<Cube, bool>();
+		Dictionary<Cube, bool> charted = new Dictionary<Cube, bool>();
 		Cube curCube;
 
 		Cube[,,] cubes = plot.cubes;
@@ -203,23 +202,23 @@ public class Building {
 					curCube = cubes[x,y,z];
 					if (!curCube.inbuilding) continue;
 					if (curCube.vi.top || curCube.vi.bottom)
-					charled.Add(curCube, false);
+					charted.Add(curCube, false);
 				}
 			}
 		}
 
 		// Copied because FillSurface writes to the dictionary during this loop.
-		List<Cube> td = new List<Cube>(charled.Keys);
+		List<Cube> td = new List<Cube>(charted.Keys);
 
 		foreach(Cube c in td) {
 			bool b = true;
-			charled.TryGetValue(c, out b);
+			charted.TryGetValue(c, out b);
 
 			if(b) continue;
 
 			List<Cube> s = new List<Cube>();
 			surfaces.Add(s);
-			FillSurface(c.x, c.y, c.z, s, charled);
+			FillSurface(c.x, c.y, c.z, s, charted);
 		}
 	}
 	void FillSurface(int x, int y, int h, List<Cube> s, Dictionary<Cube, bool> cfs) {
