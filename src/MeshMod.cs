@@ -60,13 +60,12 @@ public class MeshMod : MonoBehaviour
 				Cube c = (Cube)w.cubes[k];
 				// Only cubes on the bottom layer get a foundation.
 				if (c.z != 0) continue;
-				int off = 0;
-				for (int y = 0; y < (b.plot.startz - off + 1); y++)
+				for (int y = 0; y < b.plot.startz + 1; y++)
 				{
 					Transform po = Instantiate(quad);
 					// One quad per level from -startz-1 up to -1 (a single quad at -1 when startz
 					// is 0). It is pushed half a unit out along the wall facing.
-					po.position = new Vector3(c.x, y + off - b.plot.startz - 1, c.y) + xoff;
+					po.position = new Vector3(c.x, y - b.plot.startz - 1, c.y) + xoff;
 					po.eulerAngles = rot;
 					po.parent = masterobj.transform;
 				}
@@ -131,7 +130,7 @@ public class MeshMod : MonoBehaviour
 		List<String> mats = new List<string>();
 		List<GameObject> groups = new List<GameObject>();
 		ArrayList subs = new ArrayList();
-		GetAllChilderen(t, subs);
+		GetAllChildren(t, subs);
 
 		foreach (Transform c in subs)
 		{
@@ -208,14 +207,14 @@ public class MeshMod : MonoBehaviour
 		}
 	}
 
-	public static void GetAllChilderen(Transform t, ArrayList a)
+	public static void GetAllChildren(Transform t, ArrayList a)
 	{
 		foreach (Transform child in t.GetComponentsInChildren<Transform>())
 		{
 			// GetComponentsInChildren includes t itself.
 			if (child == t) continue;
 			a.Add(child);
-			GetAllChilderen(child, a);
+			GetAllChildren(child, a);
 		}
 	}
 
