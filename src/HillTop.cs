@@ -59,8 +59,7 @@ public class HillTop
 		float u = dist / radius;
 		if (u > 1) u = 1;
 		if (u < 0) u = 0;
-		float final = CosineInterpolate(z0, 0, u);
-		return final;
+		return CosineInterpolate(z0, 0, u);
 	}
 
 
@@ -83,11 +82,11 @@ public class HillTop
 			hills.Add(ht);
 		}
 
-		int amout = 1;
-		for (int i = 0; i < amout; i++)
+		int cliffAmount = 1;
+		for (int i = 0; i < cliffAmount; i++)
 		{
-			// The constructor adds the cliff to Cliff.cliffs, so the local is not needed.
-			Cliff c = new Cliff();
+			// The constructor adds the cliff to Cliff.cliffs.
+			new Cliff();
 		}
 	}
 
