@@ -25,7 +25,7 @@ public class Cube {
 	public void FillNIABeam(int facing, Cube[,,] cubes) {
 		int gx = cubes.GetLength(0);
 		int gy = cubes.GetLength(2);
-		bool cellSpecialIftRoof = false;
+		bool becomesCorner = false;
 		vi = new NeighborInfo();
 		Vector2Int d = NeighborInfo.DirToDelta(facing);
 		if (x + d.x < 0 || y + d.y < 0 || x + d.x > gx - 1 || y + d.y > gy - 1) {
@@ -40,7 +40,7 @@ public class Cube {
 				}
 				if (Mathf.Abs(facing - oppoFacing) != 2 && oppoFacing != -100) {
 					//now we append our cube
-					cellSpecialIftRoof = true;
+					becomesCorner = true;
 					vi.count = 0;
 					vi.outercount = 1; //only row ahead is occupied, any other spawn with 0
 					bool frNT = oppoFacing == 0 || facing == 0;
@@ -54,7 +54,7 @@ public class Cube {
 				}
 			}
 		}
-		if (!cellSpecialIftRoof) {
+		if (!becomesCorner) {
 			vi.nesw[facing] = true;
 			vi.count = 1;
 		}
